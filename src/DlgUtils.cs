@@ -16,14 +16,14 @@ namespace ObdeNo.MxAppToolbox
         public static int RemoveSelectedItemFromListBox(ListBox box, int lastRemovedItem)
         {
             int result = lastRemovedItem;
-            for (int i = 0; i < box.Items.Count; i++)
+            // From the end, so removing an item never moves one still to be tested; Mono's ListBox
+            // does not shift the selection of the items after a removed one.
+            for (int i = box.Items.Count - 1; i >= 0; i--)
             {
                 if (box.GetSelected(i))
                 {
                     box.Items.RemoveAt(i);
-                    // The recursive call removes the remaining selections and ends the loop early,
-                    // so no index is skipped after the list shifts.
-                    result = RemoveSelectedItemFromListBox(box, i);
+                    result = i;
                 }
             }
             return result;
