@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
 using NUnit.Framework;
 
 namespace ObdeNo.MxAppToolbox.Tests
@@ -47,6 +48,47 @@ namespace ObdeNo.MxAppToolbox.Tests
             {
                 new UniException("E8", UniException.Reset.AbortOp, UniException.Category.User, "{0} and {1}", "one");
             });
+        }
+    }
+
+    [TestFixture]
+    public class UniMsgDlgTests
+    {
+        private static UniMsgDlg ShowDlg(UniException.Reset reset)
+        {
+            UniMsg msg = new UniMsg();
+            msg.MsgId = "E9";
+            msg.Cause = "the cause";
+            msg.Tip = "the tip";
+            msg.WhatToDo = "what to do";
+            UniMsgDlg dlg = new UniMsgDlg(msg, reset, UniException.Category.Program, "unused");
+            dlg.Show();
+            return dlg;
+        }
+
+        [Test]
+        public void AbortOpShowsOkAndTheMessageTexts()
+        {
+            UniMsgDlg dlg = ShowDlg(UniException.Reset.AbortOp);
+            Assert.IsTrue(dlg.Controls["buttonOK"].Visible);
+            Assert.IsFalse(dlg.Controls["buttonYes"].Visible);
+            Assert.IsFalse(dlg.Controls["buttonNo"].Visible);
+            Assert.AreEqual("E9", dlg.Controls["labelMsgId"].Text);
+            Assert.AreEqual("the cause", dlg.Controls["labelCause"].Text);
+            Assert.AreEqual("the tip", dlg.Controls["textBoxTip"].Text);
+            Assert.AreEqual("what to do", dlg.Controls["labelWhatToDo"].Text);
+            Assert.IsNotNull(((PictureBox)dlg.Controls["picBoxMsgCat"]).Image);
+            dlg.Close();
+        }
+
+        [Test]
+        public void TermAppShowsYesAndNo()
+        {
+            UniMsgDlg dlg = ShowDlg(UniException.Reset.TermApp);
+            Assert.IsFalse(dlg.Controls["buttonOK"].Visible);
+            Assert.IsTrue(dlg.Controls["buttonYes"].Visible);
+            Assert.IsTrue(dlg.Controls["buttonNo"].Visible);
+            dlg.Close();
         }
     }
 }
