@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Windows.Forms;
 using NUnit.Framework;
 
@@ -11,14 +10,7 @@ namespace ObdeNo.MxAppToolbox.Tests
         [Test]
         public void GetMsgFindsEachMessageByIdAndNullForAnUnknownId()
         {
-            string file = Path.GetTempFileName();
-            File.WriteAllText(file,
-                "<UniMsgList>" +
-                "<UniMsg><MsgId>E1</MsgId><Cause>first cause</Cause><Tip>tip 1</Tip><WhatToDo>do 1</WhatToDo></UniMsg>" +
-                "<UniMsg><MsgId>E2</MsgId><Cause>second cause</Cause><Tip>tip 2</Tip><WhatToDo>do 2</WhatToDo></UniMsg>" +
-                "</UniMsgList>");
-            UniMsgList list = new UniMsgList(file);
-            File.Delete(file);
+            UniMsgList list = new UniMsgList(TestRun.Catalog);
 
             Assert.AreEqual("first cause", list.GetMsg("E1").Cause);
             Assert.AreEqual("do 2", list.GetMsg("E2").WhatToDo);
