@@ -35,8 +35,7 @@ namespace ObdeNo.MxAppToolbox
         }
 
         /// <summary>
-        /// Returns false in every case, so callers cannot use the result to tell whether an entry
-        /// was written.
+        /// Returns true once the entry is written; false when there is no Name.
         /// </summary>
         public virtual bool WriteMsg(EventLogEntryType msgtype, string fmt, params object[] args)
         {
@@ -56,13 +55,14 @@ namespace ObdeNo.MxAppToolbox
                 {
                 }
                 m_EventLog.WriteEntry(exMsg, msgtype);
+                result = true;
             }
             return result;
         }
         
         /// <summary>
         /// Overwrites Filename with this source's entries as "time: [type] message" lines; true
-        /// means the log held at least one entry of any source.
+        /// means at least one line was written.
         /// </summary>
         public bool WriteLogToFile(string Filename)
         {
@@ -80,10 +80,8 @@ namespace ObdeNo.MxAppToolbox
                         if (entry.Source == m_Name)
                         {
                             stream.WriteLine(entry.TimeGenerated + ": [" + entry.EntryType + "] " + entry.Message);
+                            result = true;
                         }
-                        // Set for any entry, matching or not, so a true result does not mean a
-                        // line was written.
-                        result = true;
                     }
                 }
                 finally
