@@ -56,12 +56,9 @@ namespace ObdeNo.MxAppToolbox
             Control helpParent = form;
             if (Control.MouseButtons == MouseButtons.Left)
             {
-                // Compares against Bounds in the parent's coordinates, so nested controls are
-                // tested with the wrong origin.
-                System.Drawing.Point p = form.PointToClient(e.MousePos);
                 foreach(Control c in GetAllControls(form))
                 {
-                    if (c.Bounds.Contains(p))
+                    if (c.Parent.RectangleToScreen(c.Bounds).Contains(e.MousePos))
                     {
                         target = c;
                         break;
