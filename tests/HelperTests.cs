@@ -111,6 +111,41 @@ namespace ObdeNo.MxAppToolbox.Tests
             Assert.Less(Array.IndexOf(all, panel), Array.IndexOf(all, button));
             Assert.AreEqual(0, Array.IndexOf(all, panel));
         }
+
+        [Test]
+        public void ShowHelpOnF1StartsTheViewerForTheActiveControl()
+        {
+            string viewer = Path.Combine(TestRun.Folder, "viewer");
+            string shown = Path.Combine(TestRun.Folder, "viewer.txt");
+            File.WriteAllText(viewer, "#!/bin/sh\necho \"$1\" > \"" + shown + "\"\n");
+            Process.Start("chmod", "+x " + viewer).WaitForExit();
+            Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", viewer);
+            Form form = new Form();
+            TextBox box = new TextBox();
+            box.AccessibleName = "name";
+            form.Controls.Add(box);
+            form.Show();
+            form.ActiveControl = box;
+
+            TestRun.Host.HelpFilePathName = "/help/app.chm";
+            HelpEventArgs e = new HelpEventArgs(Control.MousePosition);
+            DlgUtils.ShowHelp(form, "topic.htm", e);
+            Assert.IsTrue(e.Handled);
+            for (int i = 0; i < 50 && !File.Exists(shown); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            StringAssert.Contains("/help/app.chm::/topic.htm#name", File.ReadAllText(shown));
+
+            File.Delete(shown);
+            TestRun.Host.HelpFilePathName = "";
+            e = new HelpEventArgs(Control.MousePosition);
+            DlgUtils.ShowHelp(form, "topic.htm", e);
+            Assert.IsTrue(e.Handled);
+            System.Threading.Thread.Sleep(1000);
+            Assert.IsFalse(File.Exists(shown));
+            form.Close();
+        }
     }
 
     [TestFixture]

@@ -171,4 +171,37 @@ namespace ObdeNo.MxAppToolbox.Tests
             StringAssert.Contains("Operating in unsupported culture - fr-FR", log);
         }
     }
+
+    [TestFixture]
+    public class UniLogTests
+    {
+        [Test]
+        public void EachSourceWritesAndReadsOnlyItsOwnEntries()
+        {
+            UniLog first = new UniLog();
+            first.Name = "MxAppToolbox Tests A";
+            UniLog second = new UniLog();
+            second.Name = "MxAppToolbox Tests B";
+            Assert.IsTrue(first.WriteMsg(System.Diagnostics.EventLogEntryType.Warning, "disk {0} low", "C"));
+            Assert.IsTrue(second.WriteMsg(System.Diagnostics.EventLogEntryType.Error, "disk {0} gone", "D"));
+
+            string log = TestRun.ReadLog(first);
+            StringAssert.Contains("[Warning] disk C low", log);
+            StringAssert.DoesNotContain("disk D gone", log);
+
+            UniLog silent = new UniLog();
+            silent.Name = "MxAppToolbox Tests C";
+            Assert.IsFalse(silent.WriteLogToFile(Path.Combine(TestRun.Folder, "silent.txt")));
+        }
+
+        [Test]
+        public void UniLogWithoutNameWritesNothing()
+        {
+            UniLog log = new UniLog();
+            string file = Path.Combine(TestRun.Folder, "unnamed.txt");
+            Assert.IsFalse(log.WriteMsg(System.Diagnostics.EventLogEntryType.Warning, "lost"));
+            Assert.IsFalse(log.WriteLogToFile(file));
+            Assert.IsFalse(File.Exists(file));
+        }
+    }
 }
