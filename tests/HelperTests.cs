@@ -117,7 +117,7 @@ namespace ObdeNo.MxAppToolbox.Tests
         {
             string viewer = Path.Combine(TestRun.Folder, "viewer");
             string shown = Path.Combine(TestRun.Folder, "viewer.txt");
-            File.WriteAllText(viewer, "#!/bin/sh\necho \"$1\" > \"" + shown + "\"\n");
+            File.WriteAllText(viewer, "#!/bin/sh\necho \"$1\" > \"" + shown + ".new\" && mv \"" + shown + ".new\" \"" + shown + "\"\n");
             Process.Start("chmod", "+x " + viewer).WaitForExit();
             Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", viewer);
             Form form = new Form();
