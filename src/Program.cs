@@ -509,6 +509,7 @@ namespace ObdeNo.MxAppToolbox
             }
             catch(Exception)
             {
+                process = null;
             }
             return process;
         }

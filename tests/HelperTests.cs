@@ -34,6 +34,12 @@ namespace ObdeNo.MxAppToolbox.Tests
             p.WaitForExit();
             StringAssert.Contains("hello there", output);
         }
+
+        [Test]
+        public void CmdLineAppThatCannotStartGivesNull()
+        {
+            Assert.IsNull(ProcessOps.StartCmdLineApp("/no/such/program", Path.GetTempPath(), null));
+        }
     }
 
     [TestFixture]
