@@ -33,8 +33,8 @@ namespace ObdeNo.MxAppToolbox
         {
             ArrayList list = new ArrayList();
             RecurseControls(list, dlg.Controls);
-            // Parents come before their children, so ShowHelp below matches an outer control
-            // first.
+            // Parents come before their children, so the last match in ShowHelp below is the
+            // innermost control.
             return list.ToArray(typeof(Control)) as Control[];
         }
 
@@ -61,7 +61,6 @@ namespace ObdeNo.MxAppToolbox
                     if (c.Parent.RectangleToScreen(c.Bounds).Contains(e.MousePos))
                     {
                         target = c;
-                        break;
                     }
                 }
             }

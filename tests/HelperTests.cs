@@ -119,7 +119,7 @@ namespace ObdeNo.MxAppToolbox.Tests
         }
 
         [Test]
-        public void ShowHelpOnF1StartsTheViewerForTheActiveControl()
+        public void ShowHelpStartsTheViewerForTheActiveControlOrTheOneClicked()
         {
             string viewer = Path.Combine(TestRun.Folder, "viewer");
             string shown = Path.Combine(TestRun.Folder, "viewer.txt");
@@ -130,6 +130,14 @@ namespace ObdeNo.MxAppToolbox.Tests
             TextBox box = new TextBox();
             box.AccessibleName = "name";
             form.Controls.Add(box);
+            GroupBox group = new GroupBox();
+            group.AccessibleName = "group";
+            group.Location = new System.Drawing.Point(100, 60);
+            Label label = new Label();
+            label.AccessibleName = "label";
+            label.Location = new System.Drawing.Point(10, 20);
+            group.Controls.Add(label);
+            form.Controls.Add(group);
             form.Show();
             form.ActiveControl = box;
 
@@ -137,13 +145,21 @@ namespace ObdeNo.MxAppToolbox.Tests
             HelpEventArgs e = new HelpEventArgs(Control.MousePosition);
             DlgUtils.ShowHelp(form, "topic.htm", e);
             Assert.IsTrue(e.Handled);
-            for (int i = 0; i < 50 && !File.Exists(shown); i++)
+            StringAssert.Contains("/help/app.chm::/topic.htm#name", ReadAndDelete(shown));
+
+            // Help asked with the left button down goes to the innermost control under the mouse.
+            System.Drawing.Point empty = form.PointToScreen(new System.Drawing.Point(20, 40));
+            Process.Start("xdotool", "mousemove " + empty.X + " " + empty.Y + " mousedown 1").WaitForExit();
+            for (int i = 0; i < 50 && Control.MouseButtons != MouseButtons.Left; i++)
             {
                 System.Threading.Thread.Sleep(100);
+                Application.DoEvents();
             }
-            StringAssert.Contains("/help/app.chm::/topic.htm#name", File.ReadAllText(shown));
+            e = new HelpEventArgs(label.PointToScreen(new System.Drawing.Point(1, 1)));
+            DlgUtils.ShowHelp(form, "topic.htm", e);
+            Process.Start("xdotool", "mouseup 1").WaitForExit();
+            StringAssert.Contains("/help/app.chm::/topic.htm#label", ReadAndDelete(shown));
 
-            File.Delete(shown);
             TestRun.Host.HelpFilePathName = "";
             e = new HelpEventArgs(Control.MousePosition);
             DlgUtils.ShowHelp(form, "topic.htm", e);
@@ -151,6 +167,17 @@ namespace ObdeNo.MxAppToolbox.Tests
             System.Threading.Thread.Sleep(1000);
             Assert.IsFalse(File.Exists(shown));
             form.Close();
+        }
+
+        private static string ReadAndDelete(string shown)
+        {
+            for (int i = 0; i < 50 && !File.Exists(shown); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            string text = File.ReadAllText(shown);
+            File.Delete(shown);
+            return text;
         }
     }
 
