@@ -20,8 +20,8 @@ namespace ObdeNo.MxAppToolbox
             string result = "";
             try
             {
-                // strip trailing \ if any
-                if (path[path.Length-1] == '\\')
+                // strip trailing \ if any, but keep a root such as C:\ whole
+                if (path[path.Length-1] == '\\' && path != Path.GetPathRoot(path))
                 {
                     // A null or empty path throws here and comes back as the error string.
                     path = path.Remove(path.Length-1);
@@ -48,8 +48,8 @@ namespace ObdeNo.MxAppToolbox
         /// </summary>
         public static FileInfo[] GetFilesInDirectoryTree(string filePath)
         {
-            // strip trailing \ if any
-            if (filePath[filePath.Length-1] == '\\')
+            // strip trailing \ if any, but keep a root such as C:\ whole
+            if (filePath[filePath.Length-1] == '\\' && filePath != Path.GetPathRoot(filePath))
             {
                 filePath = filePath.Remove(filePath.Length-1);
             }
