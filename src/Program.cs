@@ -164,8 +164,6 @@ namespace ObdeNo.MxAppToolbox
             }
             get
             {
-                // The value is read but never used; the getter only returns m_instance.
-                bool done = Application.AllowQuit;
                 return m_instance;
             }
         }
