@@ -63,20 +63,18 @@ namespace ObdeNo.MxAppToolbox
 
         private static void RecurseDirectoryTree(List<FileInfo> list, string filePath)
         {
-            FileSystemInfo fsi = null;
             DirectoryInfo di = new DirectoryInfo(filePath);
             // Files come after the contents of any subfolder listed before them, so the order is
             // depth-first, not grouped by folder.
             FileSystemInfo[] fsia = di.GetFileSystemInfos();
-            foreach (FileSystemInfo f in fsia)
+            foreach (FileSystemInfo fsi in fsia)
             {
-                fsi = f;
                 // if its a directory, we recurse
                 if (fsi is DirectoryInfo)
                 {
                     // No guard against junction loops; a cyclic reparse point recurses until the
                     // stack overflows.
-                    RecurseDirectoryTree(list, ((DirectoryInfo)fsi).FullName);
+                    RecurseDirectoryTree(list, fsi.FullName);
                 }
                 // but regardless, we keep track of files
                 FileInfo fsf = fsi as FileInfo;
