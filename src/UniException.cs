@@ -91,12 +91,12 @@ namespace ObdeNo.MxAppToolbox
                 // err message
                 if (count > 0 && ex.Message != null)
                 {
-                    info += String.Format("Msg: {0}{1}", ex.Message.ToString(), Environment.NewLine);
+                    info += String.Format("Msg: {0}{1}", ex.Message, Environment.NewLine);
                 }
                 // exception source
                 if (ex.Source != null)
                 {
-                    info += String.Format("Source: {0}{1}", ex.Source.ToString(), Environment.NewLine);
+                    info += String.Format("Source: {0}{1}", ex.Source, Environment.NewLine);
                 }
                 // exception target
                 if (ex.TargetSite != null)
@@ -106,7 +106,7 @@ namespace ObdeNo.MxAppToolbox
                 // exception stacktrace
                 if (ex.StackTrace != null)
                 {
-                    info += String.Format("Stack: {0}{1}", ex.StackTrace.ToString(), Environment.NewLine);
+                    info += String.Format("Stack: {0}{1}", ex.StackTrace, Environment.NewLine);
                 }
 
                 info += @"................................................." + Environment.NewLine;
